@@ -1,0 +1,12 @@
+/*
+ * Wraps a marketplace user record whose fields sit under data.
+ */
+using Newtonsoft.Json;
+
+namespace Obsalin
+{
+    public class OlxUser
+    {
+        public OlxUserData data { get; set; }
+    }
+}
