@@ -177,7 +177,7 @@ namespace Obsalin
                     string fix = StringHelper.GetBetween(pf, p1, p2);
                     if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
                     {
-                        string[] ss = FilterPhoneInitial.Text.Split("귗", StringSplitOptions.None);
+                        string[] ss = FilterPhoneInitial.Text.Split(new[] { "귗" }, StringSplitOptions.None);
                         List<string> newfnp = new List<string>();
                         foreach (string item in ss)
                         {

@@ -1,0 +1,9 @@
+using System;
+
+namespace Obsalin;
+
+public class Log
+{
+    public DateTime Time { get; set; }
+    public string Message { get; set; }
+}
