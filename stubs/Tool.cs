@@ -24,7 +24,6 @@ public class FrmTemplate : Form
 {
     public FrmTemplate(Account account, dynamic frmMenu, Form plugin)
     {
-        Text = account.Code;
         plugin.TopLevel = false;
         plugin.FormBorderStyle = FormBorderStyle.None;
         plugin.Dock = DockStyle.Fill;

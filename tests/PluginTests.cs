@@ -58,8 +58,6 @@ public class PluginTests
         return s;
     }
 
-    static string Names(AppSession s) => string.Join(" ", s.Results.Select(l => l.Name));
-
     [Fact]
     public void PluginCollectsCountsResetsAndStops() => Ui(() =>
     {
@@ -93,7 +91,7 @@ public class PluginTests
         (cfg.FilterUrls, cfg.IsSaveOnlyHasPhone, cfg.PhoneFormat, cfg.FilterPhoneInitial) = (filterUrls, onlyPhone, format, initials);
         plugin.Start();
         AppSession s = Finish(plugin);
-        Assert.Equal(names, Names(s));
+        Assert.Equal(names, string.Join(" ", s.Results.Select(l => l.Name)));
         Assert.Equal(ignored, s.JmlIgnored);
     });
 
