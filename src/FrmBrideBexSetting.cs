@@ -111,7 +111,7 @@ namespace Obsalin
                 Session.Cfg.IntervalDetailMin = Convert.ToInt32(IntervalDetailMin.Text);
                 Session.Cfg.IntervalDetailMax = Convert.ToInt32(IntervalDetailMax.Text);
                 Session.Cfg.FilterUrls = FilterUrls.Text;
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
             }
             catch (Exception lkex)
             {
@@ -151,7 +151,7 @@ namespace Obsalin
             LblOptions.Text = uc.Options;
             IsSaveOnlyHasPhone.Text = uc.IsSaveOnlyHasPhone;
             LblInterval.Text = uc.Interval;
-            LblIntervalList.Text = uc.GetDetail;
+            LblIntervalList.Text = uc.GetList;
             LblIntervalNextPage.Text = uc.NextPage;
             LblIntervalDetail.Text = uc.GetDetail;
             LblSecond1.Text = uc.Seconds;
