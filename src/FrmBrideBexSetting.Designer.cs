@@ -40,9 +40,9 @@ partial class FrmBrideBexSetting
         LblOptions = Put(o, new UILabel(), 10, 105);
         IsSaveOnlyHasPhone = Put(o, new UICheckBox(), 120, 105, 300);
         LblInterval = Put(o, new UILabel(), 10, 140);
-        Row(o, 170, out LblIntervalList, out IntervalListMin, out uiLabel11, out IntervalListMax, out LblSecond1);
-        Row(o, 200, out LblIntervalNextPage, out IntervalNextPageMin, out uiLabel7, out IntervalNextPageMax, out LblSecond2);
-        Row(o, 230, out LblIntervalDetail, out IntervalDetailMin, out uiLabel1, out IntervalDetailMax, out LblSecond3);
+        Row(o, 170, out LblIntervalList, out IntervalListMin, out LblDash1, out IntervalListMax, out LblSecond1);
+        Row(o, 200, out LblIntervalNextPage, out IntervalNextPageMin, out LblDash2, out IntervalNextPageMax, out LblSecond2);
+        Row(o, 230, out LblIntervalDetail, out IntervalDetailMin, out LblDash3, out IntervalDetailMax, out LblSecond3);
         BtnReset = Put(o, new UISymbolButton(), 120, 265, 150);
 
         Control f = TabFilters;
