@@ -55,7 +55,7 @@ partial class FrmBrideBexSetting
         LblFilterUrls = Put(f, new UILabel(), 10, 100);
         FilterUrls = Put(f, new UITextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Height = 150 }, 120, 100, 330);
 
-        Load += FrmInstagramSetting_Load;
+        Load += FrmBrideBexSetting_Load;
         PhoneFormat.SelectedIndexChanged += PhoneFormat_SelectedIndexChanged;
         FilterPhoneInitial.TextChanged += FilterPhoneInitial_TextChanged;
         IsSaveOnlyHasPhone.CheckedChanged += IsSaveOnlyHasPhone_CheckedChanged;

@@ -68,7 +68,7 @@ namespace Obsalin
             if (SdhInit) SetFilterPhoneInitial();
         }
 
-        private void FrmInstagramSetting_Load(object sender, EventArgs e)
+        private void FrmBrideBexSetting_Load(object sender, EventArgs e)
         {
             SetCfg(Session.Cfg);
             SdhInit = true;
