@@ -77,8 +77,7 @@ namespace Obsalin
 
         private void BtnReset_Click(object sender, EventArgs e)
         {
-            AppSettings cfg = new AppSettings();
-            SetCfg(cfg);
+            SetCfg(new AppSettings());
         }
 
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
@@ -113,10 +112,9 @@ namespace Obsalin
                 Session.Cfg.FilterUrls = FilterUrls.Text;
                 Session.LastUpdate = DateTime.UtcNow;
             }
-            catch (Exception lkex)
+            catch (Exception ex)
             {
-                string s = string.Format("", n, lkex.Message.ToString());
-                App.Debug(s, "");
+                App.Debug(string.Format("", n, ex.Message), "");
             }
         }
 
@@ -187,10 +185,9 @@ namespace Obsalin
                     }
                 }
             }
-            catch (Exception lkex)
+            catch (Exception ex)
             {
-                string s1 = "SetFilterPhoneInitial: " + lkex.Message.ToString();
-                App.Debug(s1, "");
+                App.Debug("SetFilterPhoneInitial: " + ex.Message, "");
             }
             FilterPhoneInitialInfo.Text = s + "촼촲" + Sunny.UI.BaseConfig<CT>.Current.PhoneInitial;
         }
