@@ -108,8 +108,8 @@ public partial class FrmBrideBex : Form
     private static bool HasPhoneInitial(AppSettings cfg, string phone)
     {
         if (string.IsNullOrEmpty(cfg.PhoneFormat) || string.IsNullOrEmpty(cfg.FilterPhoneInitial)) return true;
-        string fix = StringHelper.GetBetween(cfg.PhoneFormat, "⢼", "⦼");
-        return cfg.FilterPhoneInitial.Replace("烇", "").Split(new[] { "귗" }, StringSplitOptions.None).Any(i => phone.StartsWith(fix + i, StringComparison.Ordinal));
+        string prefix = StringHelper.GetBetween(cfg.PhoneFormat, "⢼", "⦼");
+        return cfg.FilterPhoneInitial.Replace("烇", "").Split(new[] { "귗" }, StringSplitOptions.None).Any(i => phone.StartsWith(prefix + i, StringComparison.Ordinal));
     }
 
     private bool Going() => !Session.IsStopScroll && Session.Results.Count < Session.TargetLimit;

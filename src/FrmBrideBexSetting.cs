@@ -167,21 +167,18 @@ namespace Obsalin
             {
                 FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace("烇", "");
                 Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
-                if (!(string.IsNullOrEmpty(PhoneFormat.Text)) && !(string.IsNullOrEmpty(FilterPhoneInitial.Text)))
+                if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {
-                    string pf = PhoneFormat.Text;
-                    string p1 = "⢼";
-                    string p2 = "⦼";
-                    string fix = StringHelper.GetBetween(pf, p1, p2);
+                    string prefix = StringHelper.GetBetween(PhoneFormat.Text, "⢼", "⦼");
                     if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
                     {
-                        string[] ss = FilterPhoneInitial.Text.Split(new[] { "귗" }, StringSplitOptions.None);
-                        List<string> newfnp = new List<string>();
-                        foreach (string item in ss)
+                        string[] initials = FilterPhoneInitial.Text.Split(new[] { "귗" }, StringSplitOptions.None);
+                        List<string> prefixes = new List<string>();
+                        foreach (string item in initials)
                         {
-                            newfnp.Add(fix + item + "ᐝᐝ");
+                            prefixes.Add(prefix + item + "ᐝᐝ");
                         }
-                        s = string.Join("熏熃", newfnp);
+                        s = string.Join("熏熃", prefixes);
                     }
                 }
             }
