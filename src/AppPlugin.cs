@@ -3,7 +3,6 @@
  * form holding it, and Start, Stop and ResetCount forward to the worker.
  */
 using Obsalin.Tool;
-using System.Windows.Forms;
 using System.Threading.Tasks;
 
 namespace Obsalin

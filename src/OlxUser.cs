@@ -1,7 +1,6 @@
 /*
  * Wraps a marketplace user record whose fields sit under data.
  */
-using Newtonsoft.Json;
 
 namespace Obsalin
 {
